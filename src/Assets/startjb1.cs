@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class startjb1 : MonoBehaviour {
+
+    public void Menu()
+    {
+        SceneManager.LoadScene("start");
+    }
+}
