@@ -30,8 +30,9 @@ public static class Program
             }
             var drawn = screen;
             Engine.Frame();
+            var shown = screen();
             // a scene loaded in this frame is drawn once its scripts have run
-            if (screen == drawn && screen() != last) Console.WriteLine(last = screen());
+            if (screen == drawn && shown != last) Console.WriteLine(last = shown);
         }
     }
 
