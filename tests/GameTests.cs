@@ -94,9 +94,11 @@ public class GameTests
         Assert.Equal((2, false, angle), (rules.bushu, player.qiu.activeSelf, player.transform.eulerAngles.z));
         Frames(60);
         player.transform.eulerAngles = new Vector3(0, 0, 180);
+        Time.deltaTime = 1 / 30f;
         player.Chumo();
         Frames(2);
-        Assert.Equal((1, true), (rules.bushu, player.playrig.velocity.x > 0));
+        Time.deltaTime = 1 / 60f;
+        Assert.Equal((1, 5f), (rules.bushu, System.MathF.Round(player.playrig.velocity.x)));
     }
 
     [Fact]

@@ -192,7 +192,7 @@ public class play : MonoBehaviour {
      //       球藏起
             qiu.SetActive(false);
         //    速度
-            playrig.velocity = transform.right * -300 * Time.deltaTime;
+            playrig.velocity = transform.right * -5;
             //步数-1
             suniu.SendMessage("BuShu",-1);
     }

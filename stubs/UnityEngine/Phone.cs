@@ -10,7 +10,7 @@ public enum KeyCode { Space, Escape }
 
 public enum RuntimePlatform { Android }
 
-public static class Time { public static float deltaTime => 1 / 60f; }
+public static class Time { public static float deltaTime = 1 / 60f; }
 
 public static class Input
 {
