@@ -93,19 +93,19 @@ public class luoji : MonoBehaviour {
         int AwayX,AwayY;
         AwayX =(int)( player.transform.position.x * 10);
         AwayY =(int)(player.transform.position.y * 10);
-        int MathIndex = (int)Random.Range(0,100);
-        int X = (int)Random.Range(-25, AwayX-20)/10;
-        int Y = (int)Random.Range(-40,AwayY -20)/10;
+        int MathIndex = Random.Range(0,100);
+        int X = Random.Range(-25, AwayX-20)/10;
+        int Y = Random.Range(-40,AwayY -20)/10;
 
-        if(AwayY <= 0) {Y = (int)Random.Range(AwayY+20, 38)/10;
-        if(AwayX > 0){X = (int)Random.Range(-25, AwayX-20)/10;}
-        else{X = (int)Random.Range(AwayX+20, 26)/10;}
+        if(AwayY <= 0) {Y = Random.Range(AwayY+20, 38)/10;
+        if(AwayX > 0){X = Random.Range(-25, AwayX-20)/10;}
+        else{X = Random.Range(AwayX+20, 26)/10;}
         }
         else{
-            Y = (int)Random.Range(-40,AwayY -20)/10;
-        if(AwayX > 10) {X = (int)Random.Range(-20, AwayX-20)/10;}
+            Y = Random.Range(-40,AwayY -20)/10;
+        if(AwayX > 10) {X = Random.Range(-20, AwayX-20)/10;}
         else{
-            X = (int)Random.Range(AwayX+20, 22)/10;
+            X = Random.Range(AwayX+20, 22)/10;
         }
         }
 
