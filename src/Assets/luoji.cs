@@ -162,10 +162,10 @@ public class luoji : MonoBehaviour {
     //墙壁動作
     private void WallRest()
     {
-        Vector3 vector3 = Camera.main.ScreenToWorldPoint( new Vector2(Screen.width, Screen.height));
-        wallup.position = new Vector3(0, vector3.y-0.5f, 0);
-        walldown.position = new Vector3(0, -vector3.y, 0);
-        wallright.position = new Vector3(vector3.x, 0, 0);
-        wallleft.position = new Vector3(-vector3.x, 0, 0);
+        Vector3 corner = Camera.main.ScreenToWorldPoint( new Vector2(Screen.width, Screen.height));
+        wallup.position = new Vector3(0, corner.y-0.5f, 0);
+        walldown.position = new Vector3(0, -corner.y, 0);
+        wallright.position = new Vector3(corner.x, 0, 0);
+        wallleft.position = new Vector3(-corner.x, 0, 0);
     }
 }
