@@ -138,7 +138,7 @@ public class luoji : MonoBehaviour {
         }
     //初始化
     public void Chushihua(){
-        WallRest();
+        WallReset();
         fenshu=0;
         bushu =3;
         stop=false;
@@ -160,7 +160,7 @@ public class luoji : MonoBehaviour {
         }
     }
     //墙壁動作
-    private void WallRest()
+    private void WallReset()
     {
         Vector3 corner = Camera.main.ScreenToWorldPoint( new Vector2(Screen.width, Screen.height));
         wallup.position = new Vector3(0, corner.y-0.5f, 0);
